@@ -278,4 +278,77 @@ namespace TemperatureIconMeterWPF
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
+
+    /// <summary>
+    /// Wraps one LibreHardwareMonitor sensor of a HardwareTreeNode. The readings are copied when
+    /// the node is made and on each Update; a sensor with no reading shows 0.
+    /// </summary>
+    internal class SensorTreeNode : INotifyPropertyChanged
+    {
+        private readonly ISensor sensor;
+        private readonly HardwareTreeNode _parent;
+
+        public SensorTreeNode(ISensor sensor, HardwareTreeNode parent)
+        {
+            this.sensor = sensor;
+            this._parent = parent;
+            // The label starts as the sensor's name and may be changed apart from it.
+            this._displayName = sensor.Name;
+            this.Update();
+        }
+
+        public HardwareTreeNode Parent
+        {
+            get { return _parent; }
+        }
+
+        public string Name
+        {
+            get { return sensor.Name; }
+        }
+
+        private string _displayName;
+        public string DisplayName
+        {
+            get { return _displayName; }
+            set { SetField(ref _displayName, value); }
+        }
+
+        private float _value = 0;
+        public float Value
+        {
+            get { return _value; }
+            private set { SetField(ref _value, value); }
+        }
+
+        private float _min = 0;
+        public float Min
+        {
+            get { return _min; }
+            private set { SetField(ref _min, value); }
+        }
+
+        private float _max = 0;
+        public float Max
+        {
+            get { return _max; }
+            private set { SetField(ref _max, value); }
+        }
+
+        public void Update()
+        {
+            Value = sensor.Value.GetValueOrDefault();
+            Min = sensor.Min.GetValueOrDefault();
+            Max = sensor.Max.GetValueOrDefault();
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value)) return;
+            field = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
 }

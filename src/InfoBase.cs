@@ -26,4 +26,10 @@ namespace TemperatureIconMeterWPF
         [JsonProperty("sent_time")]
         public DateTime? SentTime { get; set; }
     }
+
+    public enum InfoType
+    {
+        Static,
+        Dynamic
+    }
 }

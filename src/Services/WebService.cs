@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.Text;
-using TemperatureIconMeterWPF.Model;
 
 namespace TemperatureIconMeterWPF.Services
 {
