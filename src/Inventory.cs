@@ -56,6 +56,7 @@ namespace TemperatureIconMeterWPF
             SystemInfo s = new SystemInfo();
             try
             {
+                s.UserEmail = RegistryServices.GetStringValue(Constants.UserEmail);
                 s.AccountName = AuditHardwareService.GetAccountName();
                 s.CdRomDrive = AuditHardwareService.GetCdRomDrive();
                 s.CPUCurrentClockSpeed = AuditHardwareService.GetCPUCurrentClockSpeed();
@@ -289,15 +290,15 @@ namespace TemperatureIconMeterWPF
                     }
                 }
 
-                using (ManagementClass mc = new ManagementClass("Win32_WindowsProductActivation "))
+                using (ManagementClass mc = new ManagementClass("Win32_WindowsProductActivation"))
                 {
                     ManagementObjectCollection moc = mc.GetInstances();
                     if (moc.Count != 0)
                     {
                         foreach (ManagementObject mo in mc.GetInstances())
                         {
-                            s.ActivationRequired = ReadIntValue(mo, "ActivationRequired ");
-                            s.RemainingGracePeriod = ReadIntValue(mo, "RemainingGracePeriod ");
+                            s.ActivationRequired = ReadIntValue(mo, "ActivationRequired");
+                            s.RemainingGracePeriod = ReadIntValue(mo, "RemainingGracePeriod");
                         }
                     }
                 }
