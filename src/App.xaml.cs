@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TemperatureIconMeterWPF
+{
+    public partial class App : Application
+    {
+    }
+}
