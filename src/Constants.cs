@@ -14,6 +14,10 @@ namespace TemperatureIconMeterWPF
 
         public static string UserEmail = "UserEmail";
         public static string MachineGuid = "MachineGuid";
+        public static string InfluxUrl = "InfluxUrl";
+        public static string InfluxToken = "InfluxToken";
+        public static string InfluxOrg = "InfluxOrg";
+        public static string InfluxBucket = "InfluxBucket";
 
         public static long DynamicInterval = 10;
         public static long SendIntervalSeconds = 60;

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Device.Location;
+using System.Globalization;
+using System.Linq;
 using System.Management;
+using LibreHardwareMonitor.Hardware;
 using TemperatureIconMeterWPF.Services;
 
 namespace TemperatureIconMeterWPF
@@ -12,8 +15,18 @@ namespace TemperatureIconMeterWPF
     /// </summary>
     public class Inventory
     {
+        private readonly IEnumerable<HardwareTreeNode> nodes = new HardwareTreeNode[0];
+
         public Inventory()
         {
+        }
+
+        /// <summary>
+        /// The dynamic snapshot reads the sensors and CPU totals of these nodes.
+        /// </summary>
+        internal Inventory(IEnumerable<HardwareTreeNode> nodes)
+        {
+            this.nodes = nodes;
         }
 
         /// <summary>
@@ -31,8 +44,8 @@ namespace TemperatureIconMeterWPF
         }
 
         /// <summary>
-        /// Each part of the dynamic snapshot is built by a helper that currently returns a new,
-        /// empty object or list.
+        /// Each part of the dynamic snapshot is built by a helper from the monitor's nodes; with no
+        /// nodes the lists are empty and only the WMI figures of the CO2 part are set.
         /// </summary>
         public DynamicInfo GetDynamicInfo()
         {
@@ -42,6 +55,9 @@ namespace TemperatureIconMeterWPF
                 TemperatureInfo = GetTempInfo(),
                 PowerInfo = GetPowerInfo(),
             };
+            HardwareTreeNode cpu = GetCpuNode();
+            if (cpu != null)
+                s.InfoBaseWorkingSec = cpu.WorkingSecs;
 
             return s;
         }
@@ -311,9 +327,29 @@ namespace TemperatureIconMeterWPF
             return s;
         }
 
+        private HardwareTreeNode GetCpuNode()
+        {
+            return nodes.FirstOrDefault(n => n.Type == HardwareType.Cpu.ToString());
+        }
+
+        /// <summary>
+        /// Memory is the percentage of visible memory that is not free.
+        /// </summary>
         private Co2Info GetCo2Info()
         {
             var co2Info = new Co2Info();
+            HardwareTreeNode cpu = GetCpuNode();
+            if (cpu != null)
+            {
+                co2Info.Name = cpu.Name;
+                co2Info.Value = cpu.TotalCo2;
+                co2Info.Power = cpu.TotalPower;
+            }
+            co2Info.Load = Convert.ToDouble(AuditHardwareService.ReadFirst("Win32_Processor", "LoadPercentage"));
+            double total = Convert.ToDouble(AuditHardwareService.ReadFirst("Win32_OperatingSystem", "TotalVisibleMemorySize"));
+            double free = Convert.ToDouble(AuditHardwareService.ReadFirst("Win32_OperatingSystem", "FreePhysicalMemory"));
+            co2Info.Memory = (total - free) * 100 / total;
+            co2Info.CPUCurrentClockSpeed = AuditHardwareService.GetCPUCurrentClockSpeed();
 
             return co2Info;
         }
@@ -321,6 +357,16 @@ namespace TemperatureIconMeterWPF
         private List<TemperatureInfo> GetTempInfo()
         {
             var tempInfoList = new List<TemperatureInfo>();
+            foreach (SensorTreeNode sensor in nodes.SelectMany(n => n.TemperatureSensors))
+            {
+                tempInfoList.Add(new TemperatureInfo()
+                {
+                    Name = sensor.Name,
+                    MinValue = sensor.Min.ToString(CultureInfo.InvariantCulture),
+                    MaxValue = sensor.Max.ToString(CultureInfo.InvariantCulture),
+                    Value = sensor.Value.ToString(CultureInfo.InvariantCulture),
+                });
+            }
 
             return tempInfoList;
         }
@@ -328,6 +374,16 @@ namespace TemperatureIconMeterWPF
         private List<PowerInfo> GetPowerInfo()
         {
             var powerInfoList = new List<PowerInfo>();
+            foreach (SensorTreeNode sensor in nodes.SelectMany(n => n.PowerSensors))
+            {
+                powerInfoList.Add(new PowerInfo()
+                {
+                    Name = sensor.Name,
+                    MinValue = sensor.Min.ToString(CultureInfo.InvariantCulture),
+                    MaxValue = sensor.Max.ToString(CultureInfo.InvariantCulture),
+                    CurrentValue = sensor.Value.ToString(CultureInfo.InvariantCulture),
+                });
+            }
 
             return powerInfoList;
         }
