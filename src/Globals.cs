@@ -16,7 +16,7 @@ namespace TemperatureIconMeterWPF
             Logger = LogManager.GetCurrentClassLogger();
             // This is the folder of the launching executable, taken from its code base URI.
             ROOTFOLDER = new System.IO.FileInfo(
-                new Uri(System.Reflection.Assembly.GetEntryAssembly().GetName().CodeBase).AbsolutePath).Directory.FullName;
+                new Uri(System.Reflection.Assembly.GetEntryAssembly().GetName().CodeBase).LocalPath).Directory.FullName;
 
             InitNLOG();
         }

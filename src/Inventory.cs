@@ -63,7 +63,8 @@ namespace TemperatureIconMeterWPF
         }
 
         /// <summary>
-        /// Everything runs inside one try block, so the first exception stops collection. Fields
+        /// Everything runs inside one try block, so the first exception stops collection; only an
+        /// absent activation class is passed over. Fields
         /// already set keep their values, and the rest stay at their defaults. The method still
         /// returns the partly filled object rather than throwing.
         /// </summary>
@@ -181,9 +182,9 @@ namespace TemperatureIconMeterWPF
                         // These values are kept as text even when numeric or boolean. A missing
                         // property gives an empty string, not zero or false.
                         s.CSCurrentTimeZone = ReadStringValue(mo, "CurrentTimeZone");
-                        s.CSEnableDayLightSavingTime = ReadStringValue(mo, "EnableDayLightSavingTime");
-                        s.CSNumberOfLogicalProcessor = ReadStringValue(mo, "NumberOfLogicalProcessor");
-                        s.CSNumberOfProcessor = ReadStringValue(mo, "NumberOfProcessor");
+                        s.CSEnableDayLightSavingTime = ReadStringValue(mo, "EnableDaylightSavingsTime");
+                        s.CSNumberOfLogicalProcessor = ReadStringValue(mo, "NumberOfLogicalProcessors");
+                        s.CSNumberOfProcessor = ReadStringValue(mo, "NumberOfProcessors");
                         s.CSPartOfDomain = ReadStringValue(mo, "PartOfDomain");
                         s.CSTotalPhysicalMemory = ReadStringValue(mo, "TotalPhysicalMemory");
                         s.CSInfraredSupported = ReadStringValue(mo, "InfraredSupported");
@@ -306,20 +307,27 @@ namespace TemperatureIconMeterWPF
                     }
                 }
 
-                using (ManagementClass mc = new ManagementClass("Win32_WindowsProductActivation"))
+                // Current Windows has no activation class: the query throws, the activation fields
+                // stay at their defaults, and the location is still read.
+                try
                 {
-                    ManagementObjectCollection moc = mc.GetInstances();
-                    if (moc.Count != 0)
+                    using (ManagementClass mc = new ManagementClass("Win32_WindowsProductActivation"))
                     {
-                        foreach (ManagementObject mo in mc.GetInstances())
+                        ManagementObjectCollection moc = mc.GetInstances();
+                        if (moc.Count != 0)
                         {
-                            s.ActivationRequired = ReadIntValue(mo, "ActivationRequired");
-                            s.RemainingGracePeriod = ReadIntValue(mo, "RemainingGracePeriod");
+                            foreach (ManagementObject mo in mc.GetInstances())
+                            {
+                                s.ActivationRequired = ReadIntValue(mo, "ActivationRequired");
+                                s.RemainingGracePeriod = ReadIntValue(mo, "RemainingGracePeriod");
+                            }
                         }
                     }
                 }
+                catch (ManagementException) { }
 
-                // Location is read last, so it is attempted only if every earlier query succeeded.
+                // Location is read last, so it is attempted only if every earlier query succeeded or
+                // its class was the absent activation class.
                 s.LatLong = GetLatLong();
             }
             catch { }
@@ -401,6 +409,7 @@ namespace TemperatureIconMeterWPF
             Watcher.TryStart(false, TimeSpan.FromMilliseconds(1000));
 
             GeoCoordinate Geo = Watcher.Position.Location;
+            Watcher.Dispose();
 
 
             if (!Geo.IsUnknown)
@@ -429,14 +438,18 @@ namespace TemperatureIconMeterWPF
         }
 
         /// <summary>
-        /// Never throws. A missing, null, non-numeric or out-of-range value gives 0, so 0 cannot be
-        /// told apart from a real zero reading.
+        /// Never throws. An array, such as ChassisTypes, gives its first element. A missing, null,
+        /// empty, non-numeric or out-of-range value gives 0, so 0 cannot be told apart from a real
+        /// zero reading.
         /// </summary>
         private int ReadIntValue(ManagementObject mo, string propName)
         {
             try
             {
-                return int.Parse(mo[propName].ToString());
+                object value = mo[propName];
+                if (value is Array)
+                    value = ((Array)value).GetValue(0);
+                return int.Parse(value.ToString());
             }
             catch
             {

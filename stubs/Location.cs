@@ -35,7 +35,7 @@ namespace System.Device.Location
         public T Location { get; private set; }
     }
 
-    public class GeoCoordinateWatcher
+    public class GeoCoordinateWatcher : IDisposable
     {
         public bool TryStart(bool suppressPermissionPrompt, TimeSpan timeout)
         {
@@ -54,6 +54,10 @@ namespace System.Device.Location
                     return new GeoPosition<GeoCoordinate>(GeoCoordinate.Unknown);
                 return new GeoPosition<GeoCoordinate>(new GeoCoordinate((double)position["latitude"], (double)position["longitude"]));
             }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -26,7 +26,7 @@ namespace System.Management
         }
 
         /// <summary>
-        /// An unknown property throws, as WMI does.
+        /// An unknown property throws, as WMI does. A JSON array gives an array of its values.
         /// </summary>
         public object this[string propertyName]
         {
@@ -36,6 +36,8 @@ namespace System.Management
                 if (!properties.TryGetValue(propertyName, out value))
                     throw new ManagementException("Not found: " + propertyName);
                 JValue plain = value as JValue;
+                if (value is JArray)
+                    return value.Select(v => ((JValue)v).Value).ToArray();
                 return plain != null ? plain.Value : value;
             }
         }

@@ -34,6 +34,10 @@ namespace TemperatureIconMeterWPF.Tests
             Assert.Equal("Samsung SSD 970", s.DDModel);
             Assert.Equal(500105249280, s.DDSize);
             Assert.Equal("WORKSTATION", s.CSName);
+            Assert.Equal("True", s.CSEnableDayLightSavingTime);
+            Assert.Equal("8", s.CSNumberOfLogicalProcessor);
+            Assert.Equal("1", s.CSNumberOfProcessor);
+            Assert.Equal(3, s.ChassisTypes);
             Assert.Equal(1, s.ActivationRequired);
             Assert.Equal(30, s.RemainingGracePeriod);
             Assert.Equal(47.6 + "/" + -122.3, s.LatLong);
@@ -53,6 +57,19 @@ namespace TemperatureIconMeterWPF.Tests
             Assert.Null(s.CSName);
             Assert.Equal(0, s.ActivationRequired);
             Assert.Null(s.LatLong);
+        }
+
+        [Fact]
+        public void AnAbsentActivationClassStillLeavesTheLocationRead()
+        {
+            JObject machine = TestMachine.Full();
+            ((JObject)machine["wmi"]).Remove("Win32_WindowsProductActivation");
+            TestMachine.Use(machine);
+
+            SystemInfo s = new Inventory().GetStaticInfo().SystemInfo;
+
+            Assert.Equal(0, s.ActivationRequired);
+            Assert.Equal(47.6 + "/" + -122.3, s.LatLong);
         }
     }
 }

@@ -36,14 +36,15 @@ namespace TemperatureIconMeterWPF.Tests
     'Win32_BIOS': [ { 'Manufacturer': 'AMI', 'Version': 'ALASKA - 1072009', 'SerialNumber': 'B-1', 'Caption': '1401', 'Description': '1401' } ],
     'Win32_DiskDrive': [ { 'DeviceID': 'PHYSICALDRIVE0', 'Index': 0, 'Model': 'Samsung SSD 970', 'Size': 500105249280 } ],
     'Win32_Fan': [],
-    'CIM_ComputerSystem': [ { 'Name': 'WORKSTATION', 'Model': 'System Product Name', 'Domain': 'WORKGROUP' } ],
+    'CIM_ComputerSystem': [ { 'Name': 'WORKSTATION', 'Model': 'System Product Name', 'Domain': 'WORKGROUP',
+                            'EnableDaylightSavingsTime': true, 'NumberOfLogicalProcessors': 8, 'NumberOfProcessors': 1 } ],
     'CIM_DISPLAY': [],
     'CIM_KEYBOARD': [],
     'Win32_VideoController': [ { 'Name': 'NVIDIA GeForce GTX 1060', 'AdapterRAM': 4293918720 } ],
     'Win32_WinSAT': [],
     'Win32_DisplayControllerConfiguration': [],
     'Win32_Battery': [],
-    'Win32_SystemEnclosure': [ { 'SMBIOSAssetTag': 'Default string', 'Tag': 'System Enclosure 0' } ],
+    'Win32_SystemEnclosure': [ { 'SMBIOSAssetTag': 'Default string', 'Tag': 'System Enclosure 0', 'ChassisTypes': [ 3 ] } ],
     'Win32_WindowsProductActivation': [ { 'ActivationRequired': 1, 'RemainingGracePeriod': 30 } ]
   },
   'hardware': [
