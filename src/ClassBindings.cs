@@ -93,11 +93,10 @@ namespace TemperatureIconMeterWPF
         public ObservableCollection<MetricsNode> Metrics { get; private set; }
 
         /// <summary>
-        /// The power, CO2 and speed parameters shadow the properties of the same names. The new row
-        /// takes those three from the arguments, and takes working and current seconds from this
-        /// node's properties.
+        /// The new row takes power, CO2 and speed from the arguments, and takes working and current
+        /// seconds from this node's properties.
         /// </summary>
-        public void Update(float TotalPower, float TotalCo2, double CPUSpeed)
+        public void Update(float totalPower, float totalCo2, double cpuSpeed)
         {
             // Refreshes the library's sensor readings before the row is rebuilt.
             this.hardware.Update();
@@ -107,7 +106,7 @@ namespace TemperatureIconMeterWPF
                 // Clearing and adding replaces the single row. This raises collection change
                 // notifications, so a bound list redraws it.
                 this.Metrics.Clear();
-                this.Metrics.Add(new MetricsNode(this.WorkingSecs, this.CurrentSecs, TotalPower, TotalCo2, CPUSpeed));
+                this.Metrics.Add(new MetricsNode(this.WorkingSecs, this.CurrentSecs, totalPower, totalCo2, cpuSpeed));
             }
         }
 
@@ -179,10 +178,10 @@ namespace TemperatureIconMeterWPF
     /// </summary>
     class MetricsNode : INotifyPropertyChanged
     {
-        String _stWorkingSecs = String.Empty;
+        String _displayName = String.Empty;
         public string DisplayName
         {
-            get { return _stWorkingSecs; }
+            get { return _displayName; }
         }
 
         private ulong _ulWorkingSecs = 0;
@@ -236,7 +235,7 @@ namespace TemperatureIconMeterWPF
 
         public MetricsNode()
         {
-            this._stWorkingSecs = "Working Hrs: ";
+            this._displayName = "Working Hrs: ";
             this._ulWorkingSecs = 0;
             this._ulCurrentSecs = 0;
             this._totalCo2 = 0;
@@ -247,26 +246,26 @@ namespace TemperatureIconMeterWPF
         /// <summary>
         /// Fields are assigned directly, so constructing raises no notifications.
         /// </summary>
-        public MetricsNode(ulong total, ulong current, float power, float co2, double load)
+        public MetricsNode(ulong total, ulong current, float power, float co2, double cpuSpeed)
         {
-            this._stWorkingSecs = "Working Hrs: ";
+            this._displayName = "Working Hrs: ";
             this._ulWorkingSecs = total;
             this._ulCurrentSecs = current;
             this._totalPower = power;
             this._totalCo2 = co2;
-            this._cpuSpeed = load;
+            this._cpuSpeed = cpuSpeed;
         }
 
         /// <summary>
         /// Each setter raises PropertyChanged only for a value that differs from the current one.
         /// </summary>
-        public void Update(ulong Working, ulong Current, float power, float co2, double load)
+        public void Update(ulong Working, ulong Current, float power, float co2, double cpuSpeed)
         {
             WorkingSecsUL = Working;
             CurrentSecsUL = Current;
             TotalPower = power;
             TotalCo2 = co2;
-            CpuSpeed = load;
+            CpuSpeed = cpuSpeed;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -44,8 +44,8 @@ namespace TemperatureIconMeterWPF
                 config.AddTarget("file", fileTarget);
 
                 // Debug is the minimum level, so Trace messages are dropped.
-                NLog.Config.LoggingRule rule2 = new NLog.Config.LoggingRule("*", LogLevel.Debug, fileTarget);
-                config.LoggingRules.Add(rule2);
+                NLog.Config.LoggingRule rule = new NLog.Config.LoggingRule("*", LogLevel.Debug, fileTarget);
+                config.LoggingRules.Add(rule);
                 LogManager.Configuration = config;
             }
             catch (Exception e)
